@@ -3,23 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
-[Serializable]
-public class BubbleToSave {
-    public float posX;
-    public float posY;
-    public float posZ;
-    public int number;
-}
-[Serializable]
-public class SceneBubbles {
-    public List<BubbleToSave> bubblesToSave;
-
-    public SceneBubbles() {
-        bubblesToSave = new List<BubbleToSave>();
-    }
-
-}
-
 public class GameSaver : MonoBehaviour {
 
     public Transform bubblesParent;
