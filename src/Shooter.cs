@@ -64,7 +64,7 @@ public class Shooter : MonoBehaviour
             // shooter sprite.
             nextBubble.SetNumber(nextNumber);
             nextBubble.Fire(arrow.up.normalized);
-            StartCoroutine(WiatForSpawnNextBubble());
+            StartCoroutine(WaitForSpawnNextBubble());
             // Firing stays blocked until the coroutine spawns the next bubble a second later.
             canFire = false;
         }
@@ -136,7 +136,7 @@ public class Shooter : MonoBehaviour
         shootBubbleTxt.text = Mathf.Pow(2, nextNumber).ToString();
     }
 
-    IEnumerator WiatForSpawnNextBubble()
+    IEnumerator WaitForSpawnNextBubble()
     {
         shootBubbleSprite.gameObject.SetActive(false);
         yield return new WaitForSeconds(1f);
