@@ -38,7 +38,7 @@ public class Shooter : MonoBehaviour
         }
         else if (isPressed && Input.GetMouseButton(0))
         {
-            Vector2 touchPos = (Vector2)Input.mousePosition;
+            Vector2 touchPos = Input.mousePosition;
             // Aim is measured from a point at the horizontal centre, one eighth of the screen
             // height up from the bottom.
             Vector2 diff = (touchPos - new Vector2(Screen.width / 2f, Screen.height / 8f)).normalized;
@@ -128,8 +128,7 @@ public class Shooter : MonoBehaviour
             // A restored game reuses the saved next number instead of the random one.
             nextNumber = GameSaver.instance.LastNumber;
         }
-        Bubble bubble = BubbleSpawner.instance.GetBubble();
-        nextBubble = bubble;
+        nextBubble = BubbleSpawner.instance.GetBubble();
         nextBubble.transform.position = shootBubbleSprite.transform.position;
         shootBubbleSprite.color = CanvasControl.instance.GetColor(nextNumber);
         // The label shows 2 to the power of the number, e.g. 3 shows "8".
